@@ -27,6 +27,7 @@ public class getCountry : MonoBehaviour
 {
     string code;
     public GameObject ui;
+    public string url = "http://ip-api.com/json";
     
     // Start is called before the first frame update
     void Start()
@@ -51,7 +52,7 @@ public class getCountry : MonoBehaviour
     IEnumerator Country()
     {
         // JsonUtility fills codeCountry by field name; the "as" key maps to @as.
-        UnityWebRequest www = UnityWebRequest.Get("http://ip-api.com/json");
+        UnityWebRequest www = UnityWebRequest.Get(url);
         www.chunkedTransfer = false;
         yield return www.SendWebRequest();
        
