@@ -82,17 +82,12 @@ public abstract class Ad
     public void Destroy() => Print("destroyed");
 
     /// <summary>
-    /// Shows the ad to a player who closes it at once.
+    /// Opens the ad to a player who closes it at once.
     /// </summary>
-    public void Show()
+    protected void OpenAndClose()
     {
-        Print("shown");
-        if (this is InterstitialAd)
-        {
-            loaded = false;
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
-        }
+        OnAdOpening?.Invoke(this, EventArgs.Empty);
+        OnAdClosed?.Invoke(this, EventArgs.Empty);
     }
 
     protected void Print(string what) => Debug.Log(GetType().Name + " " + adUnitId + ": " + what);
@@ -104,6 +99,8 @@ public class BannerView : Ad
     {
     }
 
+    public void Show() => Print("shown");
+
     public void Hide() => Print("hidden");
 }
 
@@ -114,6 +111,13 @@ public class InterstitialAd : Ad
     }
 
     public bool IsLoaded() => loaded;
+
+    public void Show()
+    {
+        loaded = false;
+        Print("shown");
+        OpenAndClose();
+    }
 }
 
 public class NativeExpressAdView
