@@ -5,10 +5,10 @@ public class ShowAds : MonoBehaviour {
     public bool showbanner, showInterstitial;
     void OnEnable()
     {
-        // Integer Random.Range excludes 3, so about one enable in three requests an interstitial.
+        // Integer Random.Range excludes 3, so about one enable in three shows an interstitial.
         if (showInterstitial && Random.Range(0, 3) == 0)
         {
-            GameObject.Find("Admob").GetComponent<GoogleMobileAdsDemoScript>().RequestInterstitial();
+            GameObject.Find("Admob").GetComponent<GoogleMobileAdsDemoScript>().ShowInterstitial();
         }
         if(showbanner)
         {
