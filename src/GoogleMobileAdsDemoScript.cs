@@ -94,6 +94,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
 		string adUnitId = bannerId;
 
 		// Create a banner at the bottom of the screen.
+		bannerView?.Destroy();
 		bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
 
 		// Register for ad events.

@@ -94,6 +94,7 @@ public class JobTests
         Engine.Start(scenes);
         Program.Frames();
         Assert.Equal(2, Count("BannerView : failed to load"));
+        Assert.Equal(2, Count("BannerView : destroyed"));
     }
 
     [Fact]
@@ -120,7 +121,7 @@ public class JobTests
     }
 
     [Fact]
-    public void ScreensShowOrHideTheBannerAndSometimesRequestAnInterstitial()
+    public void ScreensShowOrHideTheBannerAndSometimesShowAnInterstitial()
     {
         Start(1, 0, null);
         Program.Type("Menu off");
@@ -129,12 +130,11 @@ public class JobTests
         Assert.Equal(3, Count("banner-unit: hidden"));
         Program.Type("Menu on");
         Assert.Equal(3, Count("banner-unit: shown"));
-        int before = Count("interstitial-unit: loaded");
         for (int i = 0; i < 60; i++)
         {
             Program.Type("GameOver on");
             Program.Type("GameOver off");
         }
-        Assert.InRange(Count("interstitial-unit: loaded") - before, 1, 59);
+        Assert.InRange(Count("interstitial-unit: shown"), 1, 59);
     }
 }
