@@ -91,5 +91,6 @@ public class getCountry : MonoBehaviour
             }
           
         }
+        www.Dispose();
     }
 }

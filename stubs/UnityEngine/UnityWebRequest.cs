@@ -4,7 +4,7 @@ using System.Net.Http;
 
 namespace UnityEngine.Networking;
 
-public class UnityWebRequest
+public class UnityWebRequest : IDisposable
 {
     static readonly HttpClient client = new();
     string url;
@@ -34,6 +34,10 @@ public class UnityWebRequest
         }
         isDone = true;
         return this;
+    }
+
+    public void Dispose()
+    {
     }
 }
 
