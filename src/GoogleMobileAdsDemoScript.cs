@@ -91,11 +91,10 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
     /// </summary>
     private void RequestBanner()
 	{
-		string adUnitId = bannerId;
+		bannerView?.Destroy();
 
 		// Create a banner at the bottom of the screen.
-		bannerView?.Destroy();
-		bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
+		bannerView = new BannerView(bannerId, AdSize.SmartBanner, AdPosition.Bottom);
 
 		// Register for ad events.
 		bannerView.OnAdLoaded += this.HandleAdLoaded;
@@ -118,10 +117,8 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
 
     public void RequestInterstitial()
 	{
-		string adUnitId = interstitialId;
-
 		// Create an interstitial.
-		interstitial = new InterstitialAd(adUnitId);
+		interstitial = new InterstitialAd(interstitialId);
 
 		// Register for ad events.
 		interstitial.OnAdLoaded += this.HandleInterstitialLoaded;
