@@ -68,9 +68,7 @@ public class getCountry : MonoBehaviour
         {
             if (www.isDone)
             {
-                codeCountry codec = JsonUtility.FromJson<codeCountry>(www.downloadHandler.text);
-
-                code = codec.countryCode;
+                code = JsonUtility.FromJson<codeCountry>(www.downloadHandler.text).countryCode;
                 Debug.Log(code);
                 // EU members plus GB, CH, NO, IS and LI get the prompt; a missing or unmatched
                 // code falls to the else branch.
